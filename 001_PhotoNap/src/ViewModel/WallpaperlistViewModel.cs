@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using PhotoNap.Models;
-using PhotoNap.Views.Details;
 using Xamarin.Forms;
 
 namespace PhotoNap.ViewModel

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using PhotoNap.Models;
-using PhotoNap.Views.Details;
 using Xamarin.Forms;
 
 namespace PhotoNap.ViewModel

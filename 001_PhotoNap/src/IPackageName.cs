@@ -1,0 +1,7 @@
+namespace PhotoNap
+{
+    public interface IPackageName
+    {
+        string PackageName { get; }
+    }
+}
