@@ -16,6 +16,7 @@ using static Android.App.WallpaperManager;
 using Xamarin.Forms.Platform.Android;
 using Java.IO;
 
+[assembly: Dependency(typeof(PhotoNap.Droid.PhotoNapService))]
 namespace PhotoNap.Droid
 {
     public class PhotoNapService : IPhotoNap
