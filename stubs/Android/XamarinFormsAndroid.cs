@@ -127,8 +127,29 @@ namespace Xamarin.Forms.Platform.Android
 
         public Ticker CreateTicker() => throw new NotSupportedException("The stand-in draws no animations.");
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("The stand-in keeps no isolated storage.");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new AppStore();
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest();
+    }
+
+    /// <summary>The app's own store (Forms keeps its image cache there), in the device folder.</summary>
+    class AppStore : IIsolatedStorageFile
+    {
+        static string PathOf(string path) => Path.Combine(global::Android.DeviceStorage.Folder, "store", path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(PathOf(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(PathOf(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(PathOf(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(PathOf(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+        {
+            return Task.FromResult<Stream>(new FileStream(PathOf(path), mode, access, share));
+        }
     }
 }

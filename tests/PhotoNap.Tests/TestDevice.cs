@@ -51,12 +51,19 @@ namespace PhotoNap.Tests
         public static void WaitFor(Func<bool> condition, string what, int seconds = 20)
         {
             var deadline = DateTime.UtcNow.AddSeconds(seconds);
-            while (!condition())
+            while (!Holds(condition))
             {
                 if (DateTime.UtcNow > deadline)
                     Assert.Fail("Waited for " + what + "; the screen shows:\n" + string.Join("\n", Screen.Lines));
                 Thread.Sleep(50);
             }
+        }
+
+        /// <summary>A list that the app is filling on another thread may be read mid-change.</summary>
+        static bool Holds(Func<bool> condition)
+        {
+            try { return condition(); }
+            catch (InvalidOperationException) { return false; }
         }
 
         public static void WaitForLine(string line, int seconds = 20) => WaitFor(() => Screen.Lines.Contains(line), line, seconds);
@@ -74,6 +81,20 @@ namespace PhotoNap.Tests
                 : view is ContentView content && content.Content != null ? new List<Xamarin.Forms.View> { content.Content }
                 : new List<Xamarin.Forms.View>();
             foreach (var descendant in children.SelectMany(Views)) yield return descendant;
+        }
+
+        /// <summary>The items that a list page's collection shows.</summary>
+        public static List<PhotoNap.Models.PhotoNapItem> Items(ContentPage page)
+        {
+            return ((System.Collections.IEnumerable)page.FindByName<CollectionView>("cvList").ItemsSource).Cast<PhotoNap.Models.PhotoNapItem>().ToList();
+        }
+
+        /// <summary>The view that the list's item template makes for an item, as the list shows it.</summary>
+        public static Xamarin.Forms.View Cell(ContentPage page, object item)
+        {
+            var cell = (Xamarin.Forms.View)page.FindByName<CollectionView>("cvList").ItemTemplate.CreateContent();
+            cell.BindingContext = item;
+            return cell;
         }
 
         /// <summary>Taps the image that shows the named picture, as a user would.</summary>

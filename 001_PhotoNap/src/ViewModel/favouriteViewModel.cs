@@ -112,7 +112,7 @@ namespace PhotoNap.ViewModel
 
             mediaAsset.isfav = !mediaAsset.isfav;
             PhotoNapDB database = new PhotoNapDB();
-            database.UpdateItemAsync(mediaAsset);
+            await database.UpdateItemAsync(mediaAsset);
             getdata();
             isBusy = false;
         }
