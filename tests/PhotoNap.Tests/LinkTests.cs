@@ -70,7 +70,7 @@ namespace PhotoNap.Tests
 
             Assert.False(Adjust.Config.OnDeeplinkResponseListener.LaunchReceivedDeeplink(Android.Net.Uri.Parse("photonap://promo?c=1")));
             Assert.Equal(WebUtility.UrlEncode("photonap://promo?c=1"), SharedPrefrence.GetLink("referringLink"));
-            TestDevice.WaitForLine("MainActivity: layout Web", 2);
+            TestDevice.WaitFor(() => main.FindViewById<WebView>(Resource.Id.WallywebView)?.Url != null, "the link page", 2);
             Assert.Contains("&referringLink=" + WebUtility.UrlEncode("photonap://promo?c=1") + "&", main.FindViewById<WebView>(Resource.Id.WallywebView).Url);
             Assert.DoesNotContain("title: Category", Screen.Lines);
         }

@@ -27,7 +27,7 @@ namespace PhotoNap.Tests
             Assert.Equal("Category", main.FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar).Title);
             Assert.NotNull(TestDevice.PageIn<MainPage>(main, Resource.Id.MainFrame));
             Assert.Equal(ViewStates.Visible, main.FindViewById(Resource.Id.MainFrame).Visibility);
-            Assert.Equal(150, main.FindViewById(Resource.Id.MainFrame).PaddingBottom);
+            TestDevice.WaitFor(() => main.FindViewById(Resource.Id.MainFrame).PaddingBottom == 150, "MainFrame padded for the banner", 1);
             Assert.Equal(1, main.FindViewById<ViewGroup>(Resource.Id.adView).ChildCount);
             Assert.Equal(ViewStates.Gone, main.FindViewById(Resource.Id.btnweb).Visibility);
             Assert.True(main.FindViewById<NavigationView>(Resource.Id.nav_view).Menu.FindItem(Resource.Id.Lockscreenframe).IsVisible);
