@@ -476,7 +476,7 @@ namespace Android.App
         public Application(IntPtr javaReference, JniHandleOwnership transfer)
         {
             current = this;
-            lock (running) running.Clear();
+            EndAll();
             Android.OS.Process.Begin();
         }
 
@@ -849,7 +849,6 @@ namespace Android.Views
     {
         public int ItemId { get; set; }
         public int GroupId { get; set; }
-        public string Title { get; set; }
         public bool IsVisible { get; set; } = true;
     }
 
@@ -951,7 +950,6 @@ namespace Android.Views
                 {
                     ItemId = Id((string)item.Attribute(AndroidNs + "id")),
                     GroupId = group == null ? 0 : Id(group),
-                    Title = (string)item.Attribute(AndroidNs + "title"),
                 });
             }
             return menu;

@@ -29,8 +29,6 @@ namespace PhotoNap.Tests
             return main;
         }
 
-        static string Title(MainActivity main) => main.FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar).Title;
-
         static WallPaperListPage OpenList(MainActivity main, string tile)
         {
             TestDevice.Tap(TestDevice.PageIn<MainPage>(main, Resource.Id.MainFrame), tile);
@@ -67,7 +65,7 @@ namespace PhotoNap.Tests
             foreach (var tile in tiles)
             {
                 var list = OpenList(main, tile.Key);
-                Assert.Equal(tile.Value, Title(main));
+                Assert.Equal(tile.Value, TestDevice.Title(main));
                 Assert.Equal(ViewStates.Visible, main.FindViewById(Resource.Id.catframe).Visibility);
                 Assert.Equal(ViewStates.Gone, main.FindViewById(Resource.Id.MainFrame).Visibility);
                 var items = TestDevice.Items(list);
@@ -119,7 +117,7 @@ namespace PhotoNap.Tests
             db.UpdateItemAsync(space).Wait();
 
             main.FindViewById<NavigationView>(Resource.Id.nav_view).Menu.PerformIdentifierAction(Resource.Id.favframe, MenuPerformFlags.None);
-            Assert.Equal("Favourite", Title(main));
+            Assert.Equal("Favourite", TestDevice.Title(main));
             Assert.Equal(ViewStates.Visible, main.FindViewById(Resource.Id.favFrame).Visibility);
             var favourites = TestDevice.PageIn<FavouritePage>(main, Resource.Id.favFrame);
             TestDevice.WaitFor(() => TestDevice.Items(favourites).Count == 2, "two favourites");
@@ -134,12 +132,18 @@ namespace PhotoNap.Tests
             Assert.Equal(space.original, ShownWallpaper(main));
         }
 
-        static string ServeOnce(byte[] body)
+        static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            return port;
+        }
+
+        static string ServeOnce(byte[] body)
+        {
+            int port = FreePort();
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
@@ -170,7 +174,7 @@ namespace PhotoNap.Tests
             Assert.Equal(png, File.ReadAllBytes(WallpaperManager.WallpaperFile));
             var lines = Screen.Lines.SkipWhile(l => l != "progress: Loading").ToList();
             Assert.Equal(new[] { "progress: Loading", "wallpaper set (" + png.Length + " bytes)", "progress hidden", "toast: Wallpaper set Successfully" }, lines.Take(4));
-            TestDevice.WaitFor(() => Title(main) == "Category", "the way back");
+            TestDevice.WaitFor(() => TestDevice.Title(main) == "Category", "the way back");
             Assert.Equal(ViewStates.Visible, main.FindViewById(Resource.Id.MainFrame).Visibility);
             Assert.Equal(ViewStates.Gone, main.FindViewById(Resource.Id.viewframe).Visibility);
         }
@@ -179,12 +183,8 @@ namespace PhotoNap.Tests
         public void View_page_with_a_failed_download_only_hides_the_progress()
         {
             var main = StartSeeded();
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
 
-            SetWallpaper(main, "http://127.0.0.1:" + port + "/missing.png");
+            SetWallpaper(main, "http://127.0.0.1:" + FreePort() + "/missing.png");
             TestDevice.WaitForLine("progress hidden");
             Task.Delay(300).Wait();
             Assert.DoesNotContain(Screen.Lines, l => l.StartsWith("toast") || l.StartsWith("wallpaper set"));
@@ -204,7 +204,7 @@ namespace PhotoNap.Tests
             drawer.OpenDrawer(AndroidX.Core.View.GravityCompat.Start);
 
             nav.Menu.PerformIdentifierAction(Resource.Id.Lockscreenframe, MenuPerformFlags.None);
-            Assert.Equal("Category", Title(main));
+            Assert.Equal("Category", TestDevice.Title(main));
             Assert.Equal(ViewStates.Visible, main.FindViewById(Resource.Id.MainFrame).Visibility);
             Assert.Equal(ViewStates.Gone, main.FindViewById(Resource.Id.favFrame).Visibility);
             Assert.NotSame(firstGrid, TestDevice.PageIn<MainPage>(main, Resource.Id.MainFrame));

@@ -20,8 +20,6 @@ namespace PhotoNap.Tests
     {
         const string Schema = "https://brand.example/page?sName=Sunset%20Club&x=1";
 
-        static string Title(Android.App.Activity activity) => activity.FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar).Title;
-
         static bool Shown(Android.App.Activity activity, int id) => activity.FindViewById(id).Visibility == ViewStates.Visible;
 
         static IMenu Menu(Android.App.Activity activity) => activity.FindViewById<NavigationView>(Resource.Id.nav_view).Menu;
@@ -40,7 +38,7 @@ namespace PhotoNap.Tests
 
         static void AssertSchemaPage(Android.App.Activity activity, Button header, int menuItem)
         {
-            Assert.Equal("Sunset Club", Title(activity));
+            Assert.Equal("Sunset Club", TestDevice.Title(activity));
             Assert.Equal("PhotoNap", header.Text);
             Assert.False(Menu(activity).FindItem(menuItem).IsVisible);
         }
@@ -92,7 +90,7 @@ namespace PhotoNap.Tests
         public void Link_page_other_answers_empty_shows_the_native_screen_with_ads_http_stays_and_other_schemes_are_handed_on()
         {
             var main = LinkPageAnswers("photonap://wallpaper?");
-            Assert.Equal("Category", Title(main));
+            Assert.Equal("Category", TestDevice.Title(main));
             Assert.Contains("adView shows Unity banner", Screen.Lines);
 
             main = LinkPageAnswers("https://wallpaper-links.example/next", overrides: false);
@@ -100,7 +98,7 @@ namespace PhotoNap.Tests
 
             main = LinkPageAnswers("market://details?id=other");
             Assert.Contains("handed to another app: market://details?id=other", Screen.Lines);
-            Assert.Equal("Category", Title(main));
+            Assert.Equal("Category", TestDevice.Title(main));
             Assert.DoesNotContain(Screen.Lines, l => l.StartsWith("adView shows"));
         }
 
@@ -111,7 +109,7 @@ namespace PhotoNap.Tests
             var btnweb = main.FindViewById<Button>(Resource.Id.btnweb);
 
             btnweb.PerformClick();
-            Assert.Equal("Category", Title(main));
+            Assert.Equal("Category", TestDevice.Title(main));
             Assert.True(Shown(main, Resource.Id.MainFrame));
             Assert.True(Menu(main).FindItem(Resource.Id.Lockscreenframe).IsVisible);
             Assert.Equal("Sunset Club", btnweb.Text);
@@ -147,7 +145,7 @@ namespace PhotoNap.Tests
                 main.OnBackPressed();
                 Assert.False(Shown(main, screen.Frame));
                 Assert.True(Shown(main, Resource.Id.MainFrame));
-                Assert.Equal("Category", Title(main));
+                Assert.Equal("Category", TestDevice.Title(main));
                 Assert.Equal(ads + 1, Screen.Lines.Count(l => l == "ad shown: rewardedVideo"));
             }
             main.OnBackPressed();
@@ -157,7 +155,7 @@ namespace PhotoNap.Tests
             main.OnBackPressed();
             Assert.False(Shown(main, Resource.Id.wallpaperFrame));
             Assert.True(Shown(main, Resource.Id.MainFrame));
-            Assert.Equal("Category", Title(main));
+            Assert.Equal("Category", TestDevice.Title(main));
             Assert.DoesNotContain("ad shown: rewardedVideo", Screen.Lines);
         }
 
@@ -170,14 +168,14 @@ namespace PhotoNap.Tests
             var other = (PhotoNapActivity)CrossCurrentActivity.Current.Activity;
 
             Assert.Contains("PhotoNapActivity: layout activity_photonap", Screen.Lines);
-            Assert.Equal("Category", Title(other));
+            Assert.Equal("Category", TestDevice.Title(other));
             Assert.NotNull(TestDevice.PageIn<MainPage>(other, Resource.Id.content_frame));
             Assert.True(Menu(other).FindItem(Resource.Id.nav_favourite).IsVisible);
             Assert.Equal(1, other.FindViewById<ViewGroup>(Resource.Id.bannerview).ChildCount);
             Assert.Equal(150, other.FindViewById(Resource.Id.content_frame).PaddingBottom);
 
             Menu(other).PerformIdentifierAction(Resource.Id.nav_favourite, MenuPerformFlags.None);
-            Assert.Equal("Favourite", Title(other));
+            Assert.Equal("Favourite", TestDevice.Title(other));
             Assert.True(Shown(other, Resource.Id.favourite));
             Assert.NotNull(TestDevice.PageIn<FavouritePage>(other, Resource.Id.favourite_frame));
 
@@ -190,7 +188,7 @@ namespace PhotoNap.Tests
 
             other.OnBackPressed();
             Assert.True(Shown(other, Resource.Id.container));
-            Assert.Equal("Category", Title(other));
+            Assert.Equal("Category", TestDevice.Title(other));
             var grid = TestDevice.PageIn<MainPage>(other, Resource.Id.content_frame);
             Menu(other).PerformIdentifierAction(Resource.Id.nav_mainlist, MenuPerformFlags.None);
             Assert.NotSame(grid, TestDevice.PageIn<MainPage>(other, Resource.Id.content_frame));
@@ -212,7 +210,7 @@ namespace PhotoNap.Tests
             Assert.Equal(Schema, other.FindViewById<WebView>(Resource.Id.wallyview).Url);
 
             txtclinic.PerformClick();
-            Assert.Equal("Category", Title(other));
+            Assert.Equal("Category", TestDevice.Title(other));
             Assert.True(Shown(other, Resource.Id.container));
             Assert.Equal("Sunset Club", txtclinic.Text);
         }

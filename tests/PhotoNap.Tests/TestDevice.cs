@@ -68,6 +68,11 @@ namespace PhotoNap.Tests
 
         public static void WaitForLine(string line, int seconds = 20) => WaitFor(() => Screen.Lines.Contains(line), line, seconds);
 
+        public static string Title(Android.App.Activity activity)
+        {
+            return activity.FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar).Title;
+        }
+
         /// <summary>The Forms page that a fragment container shows.</summary>
         public static T PageIn<T>(AndroidX.AppCompat.App.AppCompatActivity activity, int containerId) where T : Page
         {
