@@ -197,7 +197,7 @@ namespace PhotoNap.Droid
         }
 
 
-        public string getWallyaddid()
+        public async Task<string> getWallyaddid()
         {
             try
             {
@@ -209,7 +209,7 @@ namespace PhotoNap.Droid
 
                 while (WallyAdid == null || WallyAdid == "")
                 {
-                    Task.Delay(1000);
+                    await Task.Delay(1000);
                     WallyAdid = Adjust.Adid;
                     if (i == 5)
                     {
@@ -232,7 +232,7 @@ namespace PhotoNap.Droid
 
         }
 
-        public void gotoWallyLink()
+        public async void gotoWallyLink()
         {
             bool isdeeplink = Convert.ToBoolean(SharedPrefrence.GetLink("isdeeplink").ToLower());
 
@@ -241,7 +241,7 @@ namespace PhotoNap.Droid
 
             String refreshedToken = FirebaseInstanceId.Instance.Id;
 
-            var deviceid = getWallyaddid();
+            var deviceid = await getWallyaddid();
 
 
 
@@ -416,7 +416,7 @@ namespace PhotoNap.Droid
         {
             Button button = (Button)sender;
 
-            if (button.Text == "PhotoNap")
+            if (FindViewById(Resource.Id.wallpaperFrame).Visibility == Android.Views.ViewStates.Visible)
             {
 
                 toolbar.Title = "Category";
@@ -576,6 +576,7 @@ namespace PhotoNap.Droid
             }
             catch (Exception)
             {
+                base.OnBackPressed();
             }
 
         }

@@ -255,7 +255,7 @@ namespace PhotoNap.Droid
         private void Btnweb_Click(object sender, System.EventArgs e)
         {
             Button btn = (Button)sender;
-            if (((TextView)btn).Text == "PhotoNap")
+            if (this.FindViewById(Resource.Id.WallpaperView).Visibility == Android.Views.ViewStates.Visible)
             {
                 toolbar.Title = "Category";
                 this.FindViewById(Resource.Id.container).Visibility = Android.Views.ViewStates.Visible;

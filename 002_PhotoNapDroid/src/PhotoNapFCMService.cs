@@ -42,10 +42,10 @@ namespace PhotoNap.Droid
         {
             Log.Debug(TAG, "From: " + message.From);
             RemoteMessage.Notification notification1 = message.GetNotification();
-            string deeplink = message.Data["deeplink"].ToString();
+            string deeplink = message.Data.TryGetValue("deeplink", out var link) ? link : "";
             SharedPrefrence.SaveLink("fbdeeplink", deeplink);
-            Log.Debug(TAG, "Notification Message Body: " + message.GetNotification().Body);
-            SendNotification(message.GetNotification().Body, message.Data);
+            Log.Debug(TAG, "Notification Message Body: " + message.GetNotification()?.Body);
+            SendNotification(message.GetNotification()?.Body, message.Data);
         }
         private void SendNotification(string messageBody, System.Collections.Generic.IDictionary<string, string> data)
         {

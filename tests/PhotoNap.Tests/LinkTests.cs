@@ -24,12 +24,19 @@ namespace PhotoNap.Tests
 
         static IMenu Menu(Android.App.Activity activity) => activity.FindViewById<NavigationView>(Resource.Id.nav_view).Menu;
 
+        /// <summary>Waits for the link page, which loads once MainActivity has waited for Adjust's id.</summary>
+        static WebView LinkPage(MainActivity main, int seconds = 20)
+        {
+            TestDevice.WaitFor(() => main.FindViewById<WebView>(Resource.Id.WallywebView)?.Url != null, "the link page", seconds);
+            return main.FindViewById<WebView>(Resource.Id.WallywebView);
+        }
+
         /// <summary>MainActivity opened by a link, on the link page; the page then answers with url.</summary>
         static MainActivity LinkPageAnswers(string url, bool overrides = true)
         {
             TestDevice.New();
             var main = TestDevice.Start("photonap://promo");
-            var web = main.FindViewById<WebView>(Resource.Id.WallywebView);
+            var web = LinkPage(main);
             Assert.Equal(overrides, web.WebViewClient.ShouldOverrideUrlLoading(web, url));
             return main;
         }
@@ -44,9 +51,10 @@ namespace PhotoNap.Tests
         }
 
         [Fact]
-        public void Deep_link_is_saved_encoded_and_the_link_address_built_from_it_loads_in_the_web_layout()
+        public void Deep_link_is_saved_encoded_and_the_link_address_built_from_it_loads_in_the_web_layout_after_the_wait_for_Adjusts_id_and_back_leaves()
         {
             TestDevice.New();
+            var started = System.DateTime.UtcNow;
             var main = TestDevice.Start("photonap://promo?campaign=spring");
 
             string link = WebUtility.UrlEncode("photonap://promo?campaign=spring");
@@ -55,9 +63,13 @@ namespace PhotoNap.Tests
                 + "&deviceId=" + Settings.Secure.GetString(main.ContentResolver, Settings.Secure.AndroidId)
                 + "&isPremium=false&referringLink=" + link + "&gpsAdid=" + AdvertisingIdClient.GetAdvertisingIdInfo(main).Id
                 + "&adjustId=&fScheme=photonap%3A%2F%2Fwallpaper%3F";
+            Assert.Equal(expected, LinkPage(main).Url);
+            Assert.True(System.DateTime.UtcNow - started > System.TimeSpan.FromSeconds(5), "waited for Adjust's id");
             Assert.Equal(expected, SharedPrefrence.GetLink("Content"));
             Assert.Contains("MainActivity: layout Web", Screen.Lines);
-            Assert.Equal(expected, main.FindViewById<WebView>(Resource.Id.WallywebView).Url);
+
+            main.OnBackPressed();
+            Assert.Equal(new[] { "OnResume", "OnPause" }, Adjust.LifecycleCalls);
         }
 
         [Fact]
@@ -68,8 +80,7 @@ namespace PhotoNap.Tests
 
             Assert.False(Adjust.Config.OnDeeplinkResponseListener.LaunchReceivedDeeplink(Android.Net.Uri.Parse("photonap://promo?c=1")));
             Assert.Equal(WebUtility.UrlEncode("photonap://promo?c=1"), SharedPrefrence.GetLink("referringLink"));
-            TestDevice.WaitFor(() => main.FindViewById<WebView>(Resource.Id.WallywebView)?.Url != null, "the link page", 2);
-            Assert.Contains("&referringLink=" + WebUtility.UrlEncode("photonap://promo?c=1") + "&", main.FindViewById<WebView>(Resource.Id.WallywebView).Url);
+            Assert.Contains("&referringLink=" + WebUtility.UrlEncode("photonap://promo?c=1") + "&", LinkPage(main, 8).Url);
             Assert.DoesNotContain("title: Category", Screen.Lines);
         }
 

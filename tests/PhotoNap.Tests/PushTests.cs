@@ -99,6 +99,13 @@ namespace PhotoNap.Tests
             var splash = Assert.IsType<SplashActivity>(opened.Activity);
             Assert.Equal("photonap://promo", splash.Intent.GetStringExtra("deeplink"));
             Assert.Equal("spring", splash.Intent.GetStringExtra("campaign"));
+
+            // A message without a deeplink, and a data-only one, are still shown.
+            new PhotoNapFCMService().OnMessageReceived(new RemoteMessage("sender", new Dictionary<string, string>(), "Hello"));
+            Assert.Contains("notification: FCM Message: Hello", Screen.Lines);
+            Assert.Equal("", SharedPrefrence.GetLink("fbdeeplink"));
+            new PhotoNapFCMService().OnMessageReceived(new RemoteMessage("sender", data, null));
+            Assert.Contains("notification: FCM Message: ", Screen.Lines);
         }
     }
 }
