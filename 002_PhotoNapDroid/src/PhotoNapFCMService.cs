@@ -44,8 +44,8 @@ namespace PhotoNap.Droid
             RemoteMessage.Notification notification1 = message.GetNotification();
             string deeplink = message.Data.TryGetValue("deeplink", out var link) ? link : "";
             SharedPrefrence.SaveLink("fbdeeplink", deeplink);
-            Log.Debug(TAG, "Notification Message Body: " + message.GetNotification()?.Body);
-            SendNotification(message.GetNotification()?.Body, message.Data);
+            Log.Debug(TAG, "Notification Message Body: " + notification1?.Body);
+            SendNotification(notification1?.Body, message.Data);
         }
         private void SendNotification(string messageBody, System.Collections.Generic.IDictionary<string, string> data)
         {
