@@ -147,30 +147,30 @@ namespace PhotoNap
 
                     foreach (var item in result.Animals)
                     {
-                        // SaveItemAsync is not awaited, so the inserts run without waiting for
-                        // each other and their failures never reach the catch below.
-                        dataa.SaveItemAsync(item);
+                        // Each insert is awaited, so they run in order and their failures reach
+                        // the catch below.
+                        await dataa.SaveItemAsync(item);
                     }
                     foreach (var item in result.Abstarct)
                     {
-                        dataa.SaveItemAsync(item);
+                        await dataa.SaveItemAsync(item);
                     }
                     foreach (var item in result.Space)
                     {
-                        dataa.SaveItemAsync(item);
+                        await dataa.SaveItemAsync(item);
                     }
                     foreach (var item in result.Architecture)
                     {
-                        dataa.SaveItemAsync(item);
+                        await dataa.SaveItemAsync(item);
                     }
                     foreach (var item in result.Nature)
                     {
-                        dataa.SaveItemAsync(item);
+                        await dataa.SaveItemAsync(item);
                     }
 
                     foreach (var item in result.Love)
                     {
-                        dataa.SaveItemAsync(item);
+                        await dataa.SaveItemAsync(item);
                     }
                 }
 
@@ -180,8 +180,7 @@ namespace PhotoNap
             }
             finally
             {
-                // IsBusy is cleared once the count check and the save calls return, which can
-                // happen before the saves finish.
+                // IsBusy is cleared once the count check and the saves finish.
                 IsBusy = false;
             }
 

@@ -56,7 +56,11 @@ namespace PhotoNap.Tests
         [Fact]
         public void Category_grid_seeds_the_database_once_and_each_tile_opens_its_category_list()
         {
-            var main = StartSeeded();
+            TestDevice.New();
+            var main = TestDevice.Start();
+            var grid = TestDevice.PageIn<MainPage>(main, Resource.Id.MainFrame);
+            TestDevice.WaitFor(() => !grid.IsBusy, "the seeding");
+            Assert.Equal(18, Categories.Sum(c => new PhotoNapDB().GetItemsAsync(c).Result.Count));
             var tiles = new Dictionary<string, string>
             {
                 ["Animal"] = "Animals", ["Architecture"] = "Architecture", ["Space"] = "Space",

@@ -128,9 +128,11 @@ namespace PhotoNap.ViewModel
             IsBusy = true;
             try
             {
-                // Clearing first keeps repeated loads from adding duplicate entries.
+                var items = await database.GetFavItemAsync();
+                // Clearing once the query is back keeps repeated or overlapping loads from
+                // adding duplicate entries.
                 Items.Clear();
-                foreach (var item in await database.GetFavItemAsync())
+                foreach (var item in items)
                 {
                     // The two file names differ by one letter and must stay as they are: false
                     // maps to favorite.png and true to favourite.png.
@@ -160,9 +162,10 @@ namespace PhotoNap.ViewModel
             IsBusy = true;
             try
             {
+                var items = await database.GetFavItemAsync();
                 Items.Clear();
 
-                foreach (var item in await database.GetFavItemAsync())
+                foreach (var item in items)
                 {
                     if (item.isfav != true)
                     {
