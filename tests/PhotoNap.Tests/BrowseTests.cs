@@ -25,7 +25,8 @@ namespace PhotoNap.Tests
         {
             TestDevice.New();
             var main = TestDevice.Start();
-            TestDevice.WaitFor(() => Categories.All(c => new PhotoNapDB().GetItemsAsync(c).Result.Count == 3), "the seeding");
+            var grid = TestDevice.PageIn<MainPage>(main, Resource.Id.MainFrame);
+            TestDevice.WaitFor(() => !grid.IsBusy, "the seeding");
             return main;
         }
 
@@ -56,10 +57,7 @@ namespace PhotoNap.Tests
         [Fact]
         public void Category_grid_seeds_the_database_once_and_each_tile_opens_its_category_list()
         {
-            TestDevice.New();
-            var main = TestDevice.Start();
-            var grid = TestDevice.PageIn<MainPage>(main, Resource.Id.MainFrame);
-            TestDevice.WaitFor(() => !grid.IsBusy, "the seeding");
+            var main = StartSeeded();
             Assert.Equal(18, Categories.Sum(c => new PhotoNapDB().GetItemsAsync(c).Result.Count));
             var tiles = new Dictionary<string, string>
             {
