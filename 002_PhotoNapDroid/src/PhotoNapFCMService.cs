@@ -22,10 +22,10 @@ namespace PhotoNap.Droid
         const string TAG = "PhotoNapFCMService";
         public override void OnNewToken(string token)
         {
-            var refreshedToken = FirebaseInstanceId.Instance.Token;
+            var refreshedToken = token;
             AdjustEvent adjustEvent = new AdjustEvent("ADJUST_EVENT_TOKEN");
             adjustEvent.AddCallbackParameter("deeplink", "");
-            adjustEvent.AddCallbackParameter("eventValue", FirebaseInstanceId.Instance.Token);
+            adjustEvent.AddCallbackParameter("eventValue", refreshedToken);
             adjustEvent.AddCallbackParameter("App_To_Adjust_DeviceId", Settings.Secure.GetString(this.ContentResolver, Settings.Secure.AndroidId));
             Adjust.TrackEvent(adjustEvent);
             Adjust.SetPushToken(refreshedToken);

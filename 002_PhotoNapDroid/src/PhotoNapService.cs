@@ -44,6 +44,7 @@ namespace PhotoNap.Droid
                         Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.RunOnUiThread(() =>
                         {
                             Progressbar.Hide();
+                            Toast.MakeText(CrossCurrentActivity.Current.Activity, "Wallpaper could not be set", ToastLength.Short).Show();
                         });
                         return;
                     }

@@ -182,14 +182,15 @@ namespace PhotoNap.Tests
         }
 
         [Fact]
-        public void View_page_with_a_failed_download_only_hides_the_progress()
+        public void View_page_with_a_failed_download_hides_the_progress_and_toasts_the_failure()
         {
             var main = StartSeeded();
 
             SetWallpaper(main, "http://127.0.0.1:" + FreePort() + "/missing.png");
             TestDevice.WaitForLine("progress hidden");
+            TestDevice.WaitForLine("toast: Wallpaper could not be set");
             Task.Delay(300).Wait();
-            Assert.DoesNotContain(Screen.Lines, l => l.StartsWith("toast") || l.StartsWith("wallpaper set"));
+            Assert.DoesNotContain(Screen.Lines, l => l == "toast: Wallpaper set Successfully" || l.StartsWith("wallpaper set"));
             Assert.False(File.Exists(WallpaperManager.WallpaperFile));
             Assert.Equal(ViewStates.Visible, main.FindViewById(Resource.Id.viewframe).Visibility);
         }
