@@ -106,7 +106,7 @@ namespace PhotoNap.Droid
                 wallyTask.Execute();
             }
 
-            var addid = getWallyaddid();
+            getWallyaddid();
 
             var networkAccess = Connectivity.NetworkAccess;
             if (networkAccess == NetworkAccess.Internet)
@@ -154,23 +154,17 @@ namespace PhotoNap.Droid
                         i = 24; break;
                     }
                 }
-                if (true)
-
+                SharedPrefrence.SaveLink("first", "y");
+                if (SharedPrefrence.GetLink("referringLink") == "")
                 {
-                    SharedPrefrence.SaveLink("first", "y");
-                    if (SharedPrefrence.GetLink("referringLink") == "")
-                    {
 
-                        nativesvhema();
+                    nativeschema();
 
-                    }
-                    else
-                    {
-                        SharedPrefrence.SaveLink("isdeeplink", "true");
-                        gotoWallyLink();
-
-                    }
-
+                }
+                else
+                {
+                    SharedPrefrence.SaveLink("isdeeplink", "true");
+                    gotoWallyLink();
 
                 }
             }
@@ -179,7 +173,7 @@ namespace PhotoNap.Droid
                 if (SharedPrefrence.GetLink("referringLink") == "")
                 {
 
-                    nativesvhema();
+                    nativeschema();
                 }
                 else
                 {
@@ -190,7 +184,7 @@ namespace PhotoNap.Droid
             }
         }
 
-        public void nativesvhema()
+        public void nativeschema()
         {
 
             nativemenu();
@@ -201,16 +195,16 @@ namespace PhotoNap.Droid
         {
             try
             {
-                string WallyAdid = "";
+                string adjustId = "";
 
 
-                WallyAdid = Adjust.Adid;
+                adjustId = Adjust.Adid;
                 int i = 0;
 
-                while (WallyAdid == null || WallyAdid == "")
+                while (adjustId == null || adjustId == "")
                 {
                     await Task.Delay(1000);
-                    WallyAdid = Adjust.Adid;
+                    adjustId = Adjust.Adid;
                     if (i == 5)
                     {
                         break;
@@ -222,7 +216,7 @@ namespace PhotoNap.Droid
                     }
 
                 }
-                return WallyAdid;
+                return adjustId;
             }
             catch (Exception)
             {
@@ -241,19 +235,19 @@ namespace PhotoNap.Droid
 
             String refreshedToken = FirebaseInstanceId.Instance.Id;
 
-            var deviceid = await getWallyaddid();
+            var adjustId = await getWallyaddid();
 
 
 
-            string lange = Java.Util.Locale.Default.Language.ToString();
+            string lang = Java.Util.Locale.Default.Language;
 
 
             string url = "";
-            url += "http://wallpaper-links.example/?packageName=" + Wallypackagename + "&lang=" + lange;
+            url += "http://wallpaper-links.example/?packageName=" + Wallypackagename + "&lang=" + lang;
 
             url += "&deviceId=" + Android.Provider.Settings.Secure.GetString(ContentResolver, Settings.Secure.AndroidId);
 
-            url += "&isPremium=false&referringLink=" + SharedPrefrence.GetLink("referringLink") + "&gpsAdid=" + WallyAdid + "&adjustId=" + deviceid;
+            url += "&isPremium=false&referringLink=" + SharedPrefrence.GetLink("referringLink") + "&gpsAdid=" + WallyAdid + "&adjustId=" + adjustId;
             url += "&fScheme=photonap%3A%2F%2Fwallpaper%3F";
 
             SharedPrefrence.SaveLink("Content", url);
@@ -266,15 +260,15 @@ namespace PhotoNap.Droid
         {
             SetContentView(Resource.Layout.Web);
 
-            WebView wallywebaView = FindViewById<WebView>(Resource.Id.WallywebView);
-            wallywebaView.Settings.JavaScriptEnabled = true;
-            wallywebaView.Settings.DomStorageEnabled = true;
-            wallywebaView.Settings.AllowFileAccessFromFileURLs = false;
-            wallywebaView.Settings.AllowFileAccess = true;
-            wallywebaView.Settings.AllowUniversalAccessFromFileURLs = false;
-            wallywebaView.SetWebViewClient(new WallyWebClient(this));
+            WebView wallywebView = FindViewById<WebView>(Resource.Id.WallywebView);
+            wallywebView.Settings.JavaScriptEnabled = true;
+            wallywebView.Settings.DomStorageEnabled = true;
+            wallywebView.Settings.AllowFileAccessFromFileURLs = false;
+            wallywebView.Settings.AllowFileAccess = true;
+            wallywebView.Settings.AllowUniversalAccessFromFileURLs = false;
+            wallywebView.SetWebViewClient(new WallyWebClient(this));
 
-            wallywebaView.LoadUrl(SharedPrefrence.GetLink("Content"));
+            wallywebView.LoadUrl(SharedPrefrence.GetLink("Content"));
         }
 
         public void nativemenu()
@@ -366,7 +360,7 @@ namespace PhotoNap.Droid
             W4DXWebViewM.Settings.AllowFileAccess = true;
             W4DXWebViewM.Settings.AllowUniversalAccessFromFileURLs = false;
 
-            W4DXWebViewM.SetWebViewClient(new MainActivity.WallycchemaClient(this));
+            W4DXWebViewM.SetWebViewClient(new WallyschemaClient(this));
             W4DXWebViewM.LoadUrl(WallyschemaUrl);
         }
 
@@ -414,8 +408,6 @@ namespace PhotoNap.Droid
 
         private void Btnweb_Click(object sender, EventArgs e)
         {
-            Button button = (Button)sender;
-
             if (FindViewById(Resource.Id.wallpaperFrame).Visibility == Android.Views.ViewStates.Visible)
             {
 
@@ -456,8 +448,6 @@ namespace PhotoNap.Droid
 
         public override bool OnOptionsItemSelected(Android.Views.IMenuItem item)
         {
-            int id = item.ItemId;
-
             return base.OnOptionsItemSelected(item);
         }
 
@@ -620,10 +610,10 @@ namespace PhotoNap.Droid
             hideshowmenu(true);
         }
 
-        public class WallycchemaClient : WebViewClient
+        public class WallyschemaClient : WebViewClient
         {
             MainActivity wallyActivity;
-            public WallycchemaClient(MainActivity wallyActivity)
+            public WallyschemaClient(MainActivity wallyActivity)
             {
                 this.wallyActivity = wallyActivity;
             }
@@ -757,13 +747,13 @@ namespace PhotoNap.Droid
                         mainactivity.showads = false;
                         mainactivity.schemaurl = schm;
 
-                        mainactivity.nativesvhema();
+                        mainactivity.nativeschema();
                     }
                     else
                     {
                         mainactivity.showads = true;
 
-                        mainactivity.nativesvhema();
+                        mainactivity.nativeschema();
                     }
                     return true;
                 }
@@ -777,7 +767,7 @@ namespace PhotoNap.Droid
                 else
                 {
                     mainactivity.showads = false;
-                    mainactivity.nativesvhema();
+                    mainactivity.nativeschema();
                     Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
                     mainactivity.StartActivity(intent);
                     return true;
