@@ -41,11 +41,11 @@ namespace PhotoNap.Droid
         public Button btnweb;
         public Button btnweb1;
 
-        public class WallycchemaClient : WebViewClient
+        public class WallyschemaClient : WebViewClient
         {
             private PhotoNapActivity wallyActivity;
 
-            public WallycchemaClient(PhotoNapActivity wallyActivity)
+            public WallyschemaClient(PhotoNapActivity wallyActivity)
             {
                 this.wallyActivity = wallyActivity;
             }
@@ -152,13 +152,13 @@ namespace PhotoNap.Droid
             W4DXWebViewM = (WebView)FindViewById(Resource.Id.wallyview);
             toolbar.Title = name;
 
-            var l = WebUtility.UrlDecode(W4DXscheurl);
+            var schemaUrl = WebUtility.UrlDecode(W4DXscheurl);
             W4DXWebViewM.Settings.JavaScriptEnabled = true;
             W4DXWebViewM.Settings.AllowFileAccessFromFileURLs = false;
             W4DXWebViewM.Settings.AllowFileAccess = false;
             W4DXWebViewM.Settings.AllowUniversalAccessFromFileURLs = false;
-            W4DXWebViewM.SetWebViewClient(new WallycchemaClient(this));
-            W4DXWebViewM.LoadUrl(l);
+            W4DXWebViewM.SetWebViewClient(new WallyschemaClient(this));
+            W4DXWebViewM.LoadUrl(schemaUrl);
         }
         public void Adsbanner()
         {
@@ -229,17 +229,17 @@ namespace PhotoNap.Droid
         {
             if (show)
             {
-                ((TextView)btnweb).Text = "PhotoNap";
+                btnweb.Text = "PhotoNap";
                 toolbar.Title = name;
                 navigationView.Menu.SetGroupVisible(Resource.Id.groupWallpaper, false);
             }
             else
             {
                 navigationView.Menu.SetGroupVisible(Resource.Id.groupWallpaper, true);
-                var fargment = new MainPage(schemaname).CreateSupportFragment(this);
+                var fragment = new MainPage(schemaname).CreateSupportFragment(this);
                 AndroidX.Fragment.App.FragmentTransaction transaction = SupportFragmentManager.BeginTransaction();
 
-                transaction.Replace(Resource.Id.content_frame, fargment, "main");
+                transaction.Replace(Resource.Id.content_frame, fragment, "main");
                 transaction.AddToBackStack(null);
                 transaction.Commit();
                 if (titlename == "")
@@ -247,14 +247,13 @@ namespace PhotoNap.Droid
                     titlename = "Category";
                 }
                 toolbar.Title = titlename;
-                ((TextView)btnweb).Text = name;
+                btnweb.Text = name;
             }
 
         }
 
         private void Btnweb_Click(object sender, System.EventArgs e)
         {
-            Button btn = (Button)sender;
             if (this.FindViewById(Resource.Id.WallpaperView).Visibility == Android.Views.ViewStates.Visible)
             {
                 toolbar.Title = "Category";
@@ -287,7 +286,6 @@ namespace PhotoNap.Droid
 
        public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            int id = item.ItemId;
             return base.OnOptionsItemSelected(item);
         }
 
@@ -303,11 +301,11 @@ namespace PhotoNap.Droid
                 this.FindViewById(Resource.Id.listpage).Visibility = Android.Views.ViewStates.Gone;
                 this.FindViewById(Resource.Id.MainList).Visibility = Android.Views.ViewStates.Gone;
 
-                var fargment1 = new FavouritePage().CreateSupportFragment(this);
-                AndroidX.Fragment.App.FragmentTransaction transaction1 = SupportFragmentManager.BeginTransaction();
-                transaction1.Replace(Resource.Id.favourite_frame, fargment1, "main");
-                transaction1.AddToBackStack(null);
-                transaction1.Commit();
+                var fragment = new FavouritePage().CreateSupportFragment(this);
+                AndroidX.Fragment.App.FragmentTransaction transaction = SupportFragmentManager.BeginTransaction();
+                transaction.Replace(Resource.Id.favourite_frame, fragment, "main");
+                transaction.AddToBackStack(null);
+                transaction.Commit();
                 toolbar.Title = "Favourite";
                 btnweb.Text = name;
                
@@ -321,9 +319,9 @@ namespace PhotoNap.Droid
                 this.FindViewById(Resource.Id.favourite).Visibility = Android.Views.ViewStates.Gone;
                 this.FindViewById(Resource.Id.MainList).Visibility = Android.Views.ViewStates.Gone;
                 this.FindViewById(Resource.Id.listpage).Visibility = Android.Views.ViewStates.Gone;
-                var fargment = new MainPage(schemaname).CreateSupportFragment(this);
+                var fragment = new MainPage(schemaname).CreateSupportFragment(this);
                 AndroidX.Fragment.App.FragmentTransaction transaction = SupportFragmentManager.BeginTransaction();
-                transaction.Replace(Resource.Id.content_frame, fargment, "main");
+                transaction.Replace(Resource.Id.content_frame, fragment, "main");
                 transaction.AddToBackStack(null);
                 transaction.Commit();
                 btnweb.Text = name;
@@ -402,11 +400,11 @@ namespace PhotoNap.Droid
             this.FindViewById(Resource.Id.MainList).Visibility = Android.Views.ViewStates.Gone;
             this.FindViewById(Resource.Id.listpage).Visibility = Android.Views.ViewStates.Visible;
 
-            var fargment1 = new WallPaperListPage(cat).CreateSupportFragment(this);
-            AndroidX.Fragment.App.FragmentTransaction transaction1 = SupportFragmentManager.BeginTransaction();
-            transaction1.Replace(Resource.Id.listpage_frame, fargment1, "main");
-            transaction1.AddToBackStack(null);
-            transaction1.Commit();
+            var fragment = new WallPaperListPage(cat).CreateSupportFragment(this);
+            AndroidX.Fragment.App.FragmentTransaction transaction = SupportFragmentManager.BeginTransaction();
+            transaction.Replace(Resource.Id.listpage_frame, fragment, "main");
+            transaction.AddToBackStack(null);
+            transaction.Commit();
         }
         public void gotoviewpage(string cat)
         {
@@ -416,11 +414,11 @@ namespace PhotoNap.Droid
             this.FindViewById(Resource.Id.listpage).Visibility = Android.Views.ViewStates.Gone;
             this.FindViewById(Resource.Id.MainList).Visibility = Android.Views.ViewStates.Visible;
             
-            var fargment1 = new WallpaperPage(cat).CreateSupportFragment(this);
-            AndroidX.Fragment.App.FragmentTransaction transaction1 = SupportFragmentManager.BeginTransaction();
-            transaction1.Replace(Resource.Id.MainList_frame, fargment1, "main");
-            transaction1.AddToBackStack(null);
-            transaction1.Commit();
+            var fragment = new WallpaperPage(cat).CreateSupportFragment(this);
+            AndroidX.Fragment.App.FragmentTransaction transaction = SupportFragmentManager.BeginTransaction();
+            transaction.Replace(Resource.Id.MainList_frame, fragment, "main");
+            transaction.AddToBackStack(null);
+            transaction.Commit();
             
         }
         public void gotoSchemapage()
