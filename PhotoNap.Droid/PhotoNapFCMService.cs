@@ -5,7 +5,6 @@ using Android.Content;
 using Android.Media;
 using Android.Util;
 using AndroidX.Core.App;
-using Firebase.Iid;
 using Firebase.Messaging;
 using PhotoNap;
 using Android.Provider;
@@ -22,15 +21,14 @@ namespace PhotoNap.Droid
         const string TAG = "PhotoNapFCMService";
         public override void OnNewToken(string token)
         {
-            var refreshedToken = token;
             AdjustEvent adjustEvent = new AdjustEvent("ADJUST_EVENT_TOKEN");
             adjustEvent.AddCallbackParameter("deeplink", "");
-            adjustEvent.AddCallbackParameter("eventValue", refreshedToken);
+            adjustEvent.AddCallbackParameter("eventValue", token);
             adjustEvent.AddCallbackParameter("App_To_Adjust_DeviceId", Settings.Secure.GetString(this.ContentResolver, Settings.Secure.AndroidId));
             Adjust.TrackEvent(adjustEvent);
-            Adjust.SetPushToken(refreshedToken);
+            Adjust.SetPushToken(token);
             Log.Debug(TAG, "Refreshed token received");
-            SharedPrefrence.SaveLink("fbtoken", refreshedToken);
+            SharedPrefrence.SaveLink("fbtoken", token);
             SendRegistrationToServer(token);
         }
         void SendRegistrationToServer(string token)
@@ -41,11 +39,11 @@ namespace PhotoNap.Droid
         public override void OnMessageReceived(RemoteMessage message)
         {
             Log.Debug(TAG, "From: " + message.From);
-            RemoteMessage.Notification notification1 = message.GetNotification();
+            RemoteMessage.Notification notification = message.GetNotification();
             string deeplink = message.Data.TryGetValue("deeplink", out var link) ? link : "";
             SharedPrefrence.SaveLink("fbdeeplink", deeplink);
-            Log.Debug(TAG, "Notification Message Body: " + notification1?.Body);
-            SendNotification(notification1?.Body, message.Data);
+            Log.Debug(TAG, "Notification Message Body: " + notification?.Body);
+            SendNotification(notification?.Body, message.Data);
         }
         private void SendNotification(string messageBody, System.Collections.Generic.IDictionary<string, string> data)
         {
