@@ -137,40 +137,40 @@ namespace PhotoNap
             {
 
 
-                PhotoNapDB dataa = new PhotoNapDB();
+                PhotoNapDB db = new PhotoNapDB();
                 // Seeding runs only when the "Animals" category has no rows, so a database with
                 // other categories but no animals is seeded again. .Result blocks the calling
                 // thread until the query finishes.
-                if (dataa.GetItemsAsync("Animals").Result.Count <= 0)
+                if (db.GetItemsAsync("Animals").Result.Count <= 0)
                 {
-                    var result = (savejson());
+                    var result = savejson();
 
                     foreach (var item in result.Animals)
                     {
                         // Each insert is awaited, so they run in order and their failures reach
                         // the catch below.
-                        await dataa.SaveItemAsync(item);
+                        await db.SaveItemAsync(item);
                     }
                     foreach (var item in result.Abstarct)
                     {
-                        await dataa.SaveItemAsync(item);
+                        await db.SaveItemAsync(item);
                     }
                     foreach (var item in result.Space)
                     {
-                        await dataa.SaveItemAsync(item);
+                        await db.SaveItemAsync(item);
                     }
                     foreach (var item in result.Architecture)
                     {
-                        await dataa.SaveItemAsync(item);
+                        await db.SaveItemAsync(item);
                     }
                     foreach (var item in result.Nature)
                     {
-                        await dataa.SaveItemAsync(item);
+                        await db.SaveItemAsync(item);
                     }
 
                     foreach (var item in result.Love)
                     {
-                        await dataa.SaveItemAsync(item);
+                        await db.SaveItemAsync(item);
                     }
                 }
 
