@@ -27,7 +27,6 @@ namespace PhotoNap.Droid
 
         public bool SetPNPAsync(string url)
         {
-            bool result = false;
             WallpaperManager myWallpaperManager = WallpaperManager.GetInstance(Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity);
 
             try
@@ -61,7 +60,7 @@ namespace PhotoNap.Droid
                         Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.OnBackPressed();
                     });
                 })).Start();
-                return result;
+                return false;
 
             }
             catch (System.IO.IOException e)
